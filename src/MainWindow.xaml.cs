@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -92,6 +94,13 @@ namespace 资源搜索
                 { "Indexsu", "Indexsu磁力" },
                 { "DIGBT", "DIGBT磁力" }
             };
+
+            //打开数据库
+            Config.DatabaseNews = "IMDBIG.db";
+            if (!File.Exists(Config.DatabaseNews))
+                Config.CreateDB(Config.DatabaseNews);
+            DatabaseHelper.ConnectionString = Config.DataSourceNews;
+            CreateTable(null);
 
         }
 
@@ -330,8 +339,6 @@ namespace 资源搜索
 
         private void CreateTable(object sender)
         {
-            //提交
-            DatabaseHelper.ExecuteWithRetry("imdbig", DatabaseHelper.GetConnectionString());
             //创建table
             DatabaseHelper.ExecuteCommand("CREATE TABLE IF NOT EXISTS \"IMDBIG\" (\"UDATE\" text(32) NOT NULL,\"ICON\" text(32) NOT NULL,\"NAME\" text(63) NOT NULL,\"SIZE\" text(32),\"EDIT\" text(16),\"DATA_COUNT\" text(16),\"UPDATE_TIME\" text(32) NOT NULL,\"TAGS_KEY\" text(191) NOT NULL,\"TORRENT\" text(191),\"MAGNET\" text(255) NOT NULL,\"UNIONS\" text(192) NOT NULL,\"DETAILS\" nchar NOT NULL,\"HREFS\" nchar NOT NULL,\"FILE_COUNT\" INTEGER,\"FILE_SIZE\" text(191),\"STATUS\" text(32),\"PATH\" text(191),\"DOWNLOAD\" INTEGER,\"D_YY\" INTEGER,\"D_MA\" INTEGER,\"D_DD\" INTEGER,\"D_HH\" INTEGER,\"D_QQ\" INTEGER,\"D_WW\" INTEGER,\"K_CODE\" INTEGER,\"K_NAME\" INTEGER,\"K_GROUPS\" INTEGER,\"K_FLAGS\" INTEGER,\"K_ITEMS\" INTEGER,\"K_XC\" INTEGER,\"K_TYPE\" INTEGER,\"K_EDIT\" INTEGER,\"K_MB\" INTEGER,PRIMARY KEY(TAGS_KEY));", DatabaseHelper.GetConnectionString());
         }
@@ -419,18 +426,38 @@ namespace 资源搜索
             Step4_ListView_Click(idx);
         }
 
+        private void btSearch_Click(object sender, RoutedEventArgs e)
+        {
+            DataTable table = DatabaseHelper.ExecuteDataTable("SELECT UNIONS, NAME, ICON, SIZE, UDATE, EDIT, DATA_COUNT, UPDATE_TIME, TAGS_KEY, TORRENT, MAGNET, HREFS, DETAILS, FILE_COUNT, FILE_SIZE, STATUS, PATH, DOWNLOAD, D_YY, D_MA, D_DD, D_HH, D_QQ, D_WW, K_CODE, K_NAME, K_GROUPS, K_FLAGS, K_ITEMS, K_XC, K_TYPE FROM IMDBIG WHERE NAME LIKE @key", DatabaseHelper.GetConnectionString(), new SQLiteParameter("@key", $"%{tKey.Text.Trim()}%"));
+            sourcesCount = table.Rows.Count;
+            newItems = new string[sourcesCount, 31];
+            for (int i = 0; i < sourcesCount; i++)
+            {
+                for (int j = 0; j < 31; j++)
+                    newItems[i, j] = $"{table.Rows[i][j]}";
+            }
+            Step4_ListView_Click(1);
+        }
+
         private void SaveTorrent_Click(object sender, RoutedEventArgs e)
         {
             if (sender is Button == false && sender is MenuItem == false)
                 return;
             if (ResultList.SelectedIndex == -1)
                 return;
+            ArrayList row = (ArrayList)ResultList.SelectedItem;
             Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
             sfd.Title = "保存种子文件";
-            sfd.FileName = $"{newItems[ResultList.SelectedIndex, 1]}（{ResultList.SelectedIndex + 1}）";
+            sfd.FileName = $"{row[1]}（{ResultList.SelectedIndex + 1}）";
             sfd.Filter = "torrent 文件|*.torrent";
             sfd.FilterIndex = 1;
-            sfd.ShowDialog(this);
+            if (sfd.ShowDialog(this) == true)
+            {
+                using (WebClient client = new WebClient())
+                {
+                    client.DownloadFile($"{row[9]}", sfd.FileName);
+                }
+            }
         }
 
 
@@ -440,7 +467,8 @@ namespace 资源搜索
                 return;
             if (ResultList.SelectedIndex == -1)
                 return;
-            Clipboard.SetText($"{newItems[ResultList.SelectedIndex, 10]}");
+            ArrayList row = (ArrayList)ResultList.SelectedItem;
+            Clipboard.SetText($"{row[10]}");
             MessageBox.Show("链接已复制到剪切板", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
@@ -450,7 +478,8 @@ namespace 资源搜索
                 return;
             if (ResultList.SelectedIndex == -1)
                 return;
-            string name = newItems[ResultList.SelectedIndex, 11];
+            ArrayList row = (ArrayList)ResultList.SelectedItem;
+            string name = $"{row[11]}";
             if (name == "") return;
             ThunderAgentLib.Agent agent = new ThunderAgentLib.Agent();
             agent.AddTask(name, "", "", "", "", -1, 0, -1);
@@ -463,14 +492,15 @@ namespace 资源搜索
                 return;
             if (ResultList.SelectedIndex == -1)
                 return;
-            string name = newItems[ResultList.SelectedIndex, 11];
+            ArrayList row = (ArrayList)ResultList.SelectedItem;
+            string name = $"{row[11]}";
             if (name == "")
-                name = $"{newItems[ResultList.SelectedIndex, 10]}";
+                name = $"{row[10]}";
             else
             {
                 name = name.Split('|')[0];
                 if(!name.ToLower().StartsWith("magnet:"))
-                    name = $"{newItems[ResultList.SelectedIndex, 10]}";
+                    name = $"{row[10]}";
             }
             ThunderAgentLib.Agent agent = new ThunderAgentLib.Agent();
             agent.AddTask(name, "", "", "", "", -1, 0, -1);
