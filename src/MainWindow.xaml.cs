@@ -37,7 +37,7 @@ namespace 资源搜索
         private List<string> paths;
         private List<string> itemsKeys = new List<string>();
         private string[] icons;
-        private string[,] newItems;
+        private string[,] newItems = new string[0, 31];
         private string[,] sourcesItems;
 
         /// <summary>
@@ -128,6 +128,22 @@ namespace 资源搜索
         private void btnClose_Click(object sender, EventArgs e)
         {
             Dispatcher.InvokeAsync(() => Application.Current.Shutdown());
+        }
+
+        private void btnMin_Click(object sender, RoutedEventArgs e)
+        {
+            WindowState = WindowState.Minimized;
+        }
+
+        private void btnHide_Click(object sender, RoutedEventArgs e)
+        {
+            Window_Closing(sender, new CancelEventArgs());
+        }
+
+        private void btSort_Click(object sender, RoutedEventArgs e)
+        {
+            SortItems(1);
+            SetSortButtonContent(sender);
         }
 
         private void NotifyIcon1_MouseClick(object sender, EventArgs e)
@@ -270,24 +286,11 @@ namespace 资源搜索
         {
             int c = idx.Length, n = arrSrc.GetLength(0);
             if (c > n) return null;
-            int[] sort = new int[n];
-            for (int i = 0; i < n; i++) sort[i] = i;
-            for (int i = 0; i < n - 1; i++)
-            {
-                int t = sort[i];
-                for (int j = 0; j < n - i; j++)
-                    if (idx[t] > idx[sort[j]])
-                    {
-                        sort[i] = sort[j];
-                        sort[j] = t;
-                        t = sort[i];
-                    }
-            }
             Array arr = new string[c, arrSrc.GetLength(1)];
             for (int i = 0; i < c; i++)
             {
                 for (int j = 0; j < arrSrc.GetLength(1); j++)
-                    arr.SetValue(arrSrc.GetValue(sort[i], j), i, j);
+                    arr.SetValue(arrSrc.GetValue(idx[i], j), i, j);
             }
             return arr;
         }
