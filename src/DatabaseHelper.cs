@@ -52,6 +52,7 @@ namespace DataAccess
 			catch (Exception exception)
 			{
 				lastError = exception.Message;
+				throw;
 			}
 		}
 

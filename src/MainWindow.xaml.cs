@@ -171,8 +171,8 @@ namespace 资源搜索
 
         private void Step4_ListView_Click(int c)
         {
-            if (c > sourcesCount)
-                c = sourcesCount;
+            if (c > sourcesItems.GetLength(0))
+                c = sourcesItems.GetLength(0);
             if (clickCol != 0)
                 clickCol += 1;
             int[] keys = new int[sourcesCount];
@@ -232,7 +232,7 @@ namespace 资源搜索
                     factoryMain.SetValue(Border.CursorProperty, Cursors.Hand);
 
                     FrameworkElementFactory factoryText = new FrameworkElementFactory(typeof(TextBlock));
-                    factoryText.SetBinding(TextBlock.TextProperty, new Binding(":1"));
+                    factoryText.SetBinding(TextBlock.TextProperty, new Binding("[2]"));
                     factoryText.SetValue(TextBlock.HorizontalAlignmentProperty, HorizontalAlignment.Center);
                     factoryText.SetValue(TextBlock.VerticalAlignmentProperty, VerticalAlignment.Center);
                     factoryText.SetValue(TextBlock.WidthProperty, 24.0);
@@ -240,7 +240,7 @@ namespace 资源搜索
                     factoryText.SetValue(TextBlock.FontSizeProperty, 18.0);
                     factoryText.SetValue(TextBlock.ForegroundProperty, Brushes.White);
                     factoryText.SetValue(TextBlock.CursorProperty, Cursors.Hand);
-                    factoryText.SetBinding(TextBlock.ToolTipProperty, new Binding(":2"));
+                    factoryText.SetBinding(TextBlock.ToolTipProperty, new Binding("[1]"));
 
                     factoryMain.AppendChild(factoryText);
 
@@ -456,9 +456,16 @@ namespace 资源搜索
             sfd.FilterIndex = 1;
             if (sfd.ShowDialog(this) == true)
             {
-                using (WebClient client = new WebClient())
+                try
                 {
-                    client.DownloadFile($"{row[9]}", sfd.FileName);
+                    using (WebClient client = new WebClient())
+                    {
+                        client.DownloadFile($"{row[9]}", sfd.FileName);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
         }

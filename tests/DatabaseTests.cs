@@ -37,13 +37,16 @@ public class DatabaseTests
     }
 
     [Fact]
-    public void ExecuteWithRetryThrowsAfterItsNumberOfFailedTries()
+    public void FailedCommandsReachTheCaller()
     {
         // 每次尝试先记一行，再因主键冲突失败
         string db = NewDatabase("CREATE TABLE TRIES (N integer)", "CREATE TABLE U (K integer PRIMARY KEY)", "INSERT INTO U VALUES (1)");
 
         Assert.Throws<SQLiteException>(() => DatabaseHelper.ExecuteWithRetry("INSERT INTO TRIES VALUES (1); INSERT INTO U VALUES (1);", db, 4));
         Assert.Equal(4L, DatabaseHelper.ExecuteScalar("SELECT COUNT(*) FROM TRIES", db));
+
+        DatabaseHelper.ConnectionString = db;
+        Assert.Throws<SQLiteException>(() => DatabaseHelper.ExecuteScript("INSERT INTO U VALUES (1)"));
     }
 
     [Fact]

@@ -41,7 +41,7 @@ namespace 资源搜索
 
 		public static void CreatTB(string ConStr, string CmdStr)
 		{
-			bool flag = File.Exists(ConStr);
+			bool flag = File.Exists(new SQLiteConnectionStringBuilder(ConStr).DataSource);
 			if (flag)
 			{
 				try
