@@ -421,9 +421,8 @@ namespace 资源搜索
             {
                 itemsKeys.Add($"{newItems[i, 1]}#{newItems[i, 4]}#{newItems[i, 5]}#{newItems[i, 6]}#{newItems[i, 7]}#{newItems[i, 3]}");
             }
-            int column = new[] { 1, 4, 5, 6, 7, 3 }[idx];
             var values = from ss in itemsKeys.Select((val, i) => new { idx = i, val })
-                         orderby newItems[ss.idx, column] descending, ss.idx ascending
+                         orderby newItems[ss.idx, new[] { 1, 4, 5, 6, 7, 3 }[idx]] descending, ss.idx ascending
                          select new { newidx = ss.idx, ss.val };
             int[] dataIdx = values.Select(x => x.newidx).ToArray();
             newItems = (string[,])SortRows(newItems, dataIdx);
