@@ -1,8 +1,8 @@
-namespace vJiGl01UUJfXfNWas3
+namespace 资源搜索
 {
-	internal class DyyVDbaRvM1YfIq9il
+	internal class StringTable
 	{
-		public static string KX0HrYNeb(int id)
+		public static string Get(int id)
 		{
 			switch (id)
 			{

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Windows;
-using vJiGl01UUJfXfNWas3;
 
 namespace 资源搜索
 {
@@ -14,13 +13,13 @@ namespace 资源搜索
 		{
 			get
 			{
-				return string.Format(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(172), Config.DatabaseNews);
+				return string.Format(StringTable.Get(172), Config.DatabaseNews);
 			}
 		}
 
 		public static void SetConnectionString(string datasource, string password, int version = 3)
 		{
-			Config.connectionString = string.Format(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(206), datasource, version, password);
+			Config.connectionString = string.Format(StringTable.Get(206), datasource, version, password);
 		}
 
 		public static void CreateDB(string dbName)
@@ -213,7 +212,7 @@ namespace 资源搜索
 				try
 				{
 					sqliteConnection.Open();
-					result = sqliteConnection.GetSchema(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(290));
+					result = sqliteConnection.GetSchema(StringTable.Get(290));
 				}
 				catch (Exception)
 				{
