@@ -29,7 +29,7 @@ namespace 资源搜索
 
         private int lstWidth = 0;
 
-        private int sourcesCount = 0;
+        private int itemsCount = 0;
 
         private int clickCol = 0;
 
@@ -76,7 +76,7 @@ namespace 资源搜索
             icons = new string[] { "🍂", "🍯", "🍃", "🌲", "🍁", "🍑", "🍒", "🍓", "🍔", "🍗", "🍖", "🍕", "🍰", "🍩", "🍪", "👻", "💋", "👍", "💪", "👏", "🏩", "💯", "💢", "💰", "‼️", "⁉️", "✳️", "❇️", "🔰", "🚸", "🔞", "✝️", "⛔", "🈲", "🆘", "®", "©", "™" };
 
             string str_fileName = GetDirectory("Music");
-            string str_strDir = $"{str_fileName}\\mu"; ;
+            string str_strDir = $"{str_fileName}\\mu";
             paths = Directory.Exists(str_strDir) ? Directory.GetFiles(str_strDir).Select(e => $"/Music/mu/{Path.GetFileName(e)}").ToList() : new List<string>();
 
             sourcesItems = new string[,]
@@ -169,15 +169,15 @@ namespace 资源搜索
             }
         }
 
-        private void Step4_ListView_Click(int c)
+        private void ShowSource(int c)
         {
             if (c > sourcesItems.GetLength(0))
                 c = sourcesItems.GetLength(0);
             if (clickCol != 0)
                 clickCol += 1;
-            int[] keys = new int[sourcesCount];
+            int[] keys = new int[itemsCount];
             //获取源编号
-            for (int i = 0; i < sourcesCount; i++)
+            for (int i = 0; i < itemsCount; i++)
             {
                 if ((newItems[i, 0] == sourcesItems[c - 1, 0]))
                 {
@@ -186,23 +186,22 @@ namespace 资源搜索
                 else
                     keys[i] = 0;
             }
-            int count = sourcesCount;
-            int[] zt = new int[count];
+            int[] rowIdx = new int[itemsCount];
             int n = 0;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < itemsCount; i++)
             {
                 if (keys[i] == 1)
                 {
-                    zt[n++] = i;
+                    rowIdx[n++] = i;
                 }
             }
 
-            string[,] te = new string[n, 31];
+            string[,] rows = new string[n, 31];
             for (int k = 0; k < n; k++)
             {
                 for (int j = 0; j < 31; j++)
                 {
-                    te[k, j] = newItems[zt[k], j];
+                    rows[k, j] = newItems[rowIdx[k], j];
                 }
             }
             ResultList.Items.Clear();
@@ -211,9 +210,8 @@ namespace 资源搜索
                 ((GridView)ResultList.View).Columns.RemoveAt(i);
             }
 
-            int mcount = n;
-            int ncomlumns = newItems.GetLength(1);
-            for (int i = 0; i < ncomlumns; i++)
+            int ncolumns = newItems.GetLength(1);
+            for (int i = 0; i < ncolumns; i++)
             {
                 GridViewColumn grd = new GridViewColumn();
                 
@@ -271,12 +269,12 @@ namespace 资源搜索
                 ((GridView)ResultList.View).Columns.Add(grd);
             }
 
-            for (int j = 0; j < mcount; j++)
+            for (int j = 0; j < n; j++)
             {
                 ArrayList aList = new ArrayList();
-                for (int i = 0; i < ncomlumns; i++)
+                for (int i = 0; i < ncolumns; i++)
                 {
-                    aList.Add(te[j, i]);
+                    aList.Add(rows[j, i]);
                 }
                 ResultList.Items.Add(aList);
             }
@@ -413,9 +411,8 @@ namespace 资源搜索
             }
         }
 
-        private void SortItems(object sender)
+        private void SortItems(int idx)
         {
-            int idx = (int)sender;
             itemsKeys.Clear();
             for (int i = 0; i < newItems.GetLength(0); i++)
             {
@@ -426,20 +423,20 @@ namespace 资源搜索
                          select new { newidx = ss.idx, ss.val };
             int[] dataIdx = values.Select(x => x.newidx).ToArray();
             newItems = (string[,])SortRows(newItems, dataIdx);
-            Step4_ListView_Click(idx);
+            ShowSource(idx);
         }
 
         private void btSearch_Click(object sender, RoutedEventArgs e)
         {
             DataTable table = DatabaseHelper.ExecuteDataTable("SELECT UNIONS, NAME, ICON, SIZE, UDATE, EDIT, DATA_COUNT, UPDATE_TIME, TAGS_KEY, TORRENT, MAGNET, HREFS, DETAILS, FILE_COUNT, FILE_SIZE, STATUS, PATH, DOWNLOAD, D_YY, D_MA, D_DD, D_HH, D_QQ, D_WW, K_CODE, K_NAME, K_GROUPS, K_FLAGS, K_ITEMS, K_XC, K_TYPE FROM IMDBIG WHERE NAME LIKE @key", DatabaseHelper.GetConnectionString(), new SQLiteParameter("@key", $"%{tKey.Text.Trim()}%"));
-            sourcesCount = table.Rows.Count;
-            newItems = new string[sourcesCount, 31];
-            for (int i = 0; i < sourcesCount; i++)
+            itemsCount = table.Rows.Count;
+            newItems = new string[itemsCount, 31];
+            for (int i = 0; i < itemsCount; i++)
             {
                 for (int j = 0; j < 31; j++)
                     newItems[i, j] = $"{table.Rows[i][j]}";
             }
-            Step4_ListView_Click(1);
+            ShowSource(1);
         }
 
         private void SaveTorrent_Click(object sender, RoutedEventArgs e)
@@ -701,7 +698,7 @@ namespace 资源搜索
 
         private void ShowSource7_Click(object sender, RoutedEventArgs e)
         {
-            Step4_ListView_Click(7);
+            ShowSource(7);
         }
 
         private void SelectAll_Click(object sender, RoutedEventArgs e)
@@ -749,7 +746,7 @@ namespace 资源搜索
 
         private void ShowSource10_Click(object sender, RoutedEventArgs e)
         {
-            Step4_ListView_Click(10);
+            ShowSource(10);
         }
     }
 }
