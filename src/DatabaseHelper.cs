@@ -22,7 +22,7 @@ namespace DataAccess
 			lastError = string.Empty;
 		}
 
-		public static void ExecuteWithRetry(string sql, string db, int add = 3)
+		public static void ExecuteWithRetry(string sql, string db, int tries = 3)
 		{
 			int counter = 0;
 			while (true)
@@ -35,7 +35,7 @@ namespace DataAccess
 				catch (SQLiteException)
 				{
 					counter++;
-					if (counter >= add)
+					if (counter >= tries)
 					{
 						throw;
 					}
@@ -80,7 +80,7 @@ namespace DataAccess
 			}
 		}
 
-		public static void ExecuteTransaction(List<KeyValuePair<string, SQLiteParameter[]>> ss, string db)
+		public static void ExecuteTransaction(List<KeyValuePair<string, SQLiteParameter[]>> statements, string db)
 		{
 			using (SQLiteConnection conn = new SQLiteConnection(db))
 			{
@@ -89,7 +89,7 @@ namespace DataAccess
 				{
 					try
 					{
-						foreach (KeyValuePair<string, SQLiteParameter[]> item in ss)
+						foreach (KeyValuePair<string, SQLiteParameter[]> item in statements)
 						{
 							using (SQLiteCommand command = new SQLiteCommand(item.Key, conn, transaction))
 							{
@@ -157,8 +157,7 @@ namespace DataAccess
 
 		public static DataTable GetDataTable(string sql)
 		{
-			DataTable dataTable = ExecuteDataTable(sql, ConnectionString);
-			return dataTable;
+			return ExecuteDataTable(sql, ConnectionString);
 		}
 	}
 }
