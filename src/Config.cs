@@ -24,8 +24,7 @@ namespace 资源搜索
 
 		public static void CreateDB(string dbName)
 		{
-			bool flag = !string.IsNullOrEmpty(dbName);
-			if (flag)
+			if (!string.IsNullOrEmpty(dbName))
 			{
 				try
 				{
@@ -40,8 +39,7 @@ namespace 资源搜索
 
 		public static void CreatTB(string ConStr, string CmdStr)
 		{
-			bool flag = File.Exists(new SQLiteConnectionStringBuilder(ConStr).DataSource);
-			if (flag)
+			if (File.Exists(new SQLiteConnectionStringBuilder(ConStr).DataSource))
 			{
 				try
 				{
@@ -65,7 +63,6 @@ namespace 资源搜索
 
 		public static int ExecuteNonQuery(string sql, string ConStr, params SQLiteParameter[] parameters)
 		{
-			int num = 0;
 			using (SQLiteConnection sqliteConnection = new SQLiteConnection(ConStr))
 			{
 				using (SQLiteCommand sqliteCommand = new SQLiteCommand(sqliteConnection))
@@ -74,12 +71,11 @@ namespace 资源搜索
 					{
 						sqliteConnection.Open();
 						sqliteCommand.CommandText = sql;
-						bool flag = parameters.Length != 0;
-						if (flag)
+						if (parameters.Length != 0)
 						{
 							sqliteCommand.Parameters.AddRange(parameters);
 						}
-						num = sqliteCommand.ExecuteNonQuery();
+						return sqliteCommand.ExecuteNonQuery();
 					}
 					catch (Exception)
 					{
@@ -87,7 +83,6 @@ namespace 资源搜索
 					}
 				}
 			}
-			return num;
 		}
 
 		public static void ExecuteNonQueryBatch(List<KeyValuePair<string, SQLiteParameter[]>> list, string ConStr)
@@ -112,8 +107,7 @@ namespace 资源搜索
 							{
 								sqliteCommand.CommandText = keyValuePair.Key;
 								sqliteCommand.Parameters.Clear();
-								bool flag = keyValuePair.Value != null;
-								if (flag)
+								if (keyValuePair.Value != null)
 								{
 									sqliteCommand.Parameters.AddRange(keyValuePair.Value);
 								}
@@ -133,7 +127,6 @@ namespace 资源搜索
 
 		public static object ExecuteScalar(string sql, string ConStr, params SQLiteParameter[] parameters)
 		{
-			object result;
 			using (SQLiteConnection sqliteConnection = new SQLiteConnection(ConStr))
 			{
 				using (SQLiteCommand sqliteCommand = new SQLiteCommand(sqliteConnection))
@@ -142,12 +135,11 @@ namespace 资源搜索
 					{
 						sqliteConnection.Open();
 						sqliteCommand.CommandText = sql;
-						bool flag = parameters.Length != 0;
-						if (flag)
+						if (parameters.Length != 0)
 						{
 							sqliteCommand.Parameters.AddRange(parameters);
 						}
-						result = sqliteCommand.ExecuteScalar();
+						return sqliteCommand.ExecuteScalar();
 					}
 					catch (Exception)
 					{
@@ -155,7 +147,6 @@ namespace 资源搜索
 					}
 				}
 			}
-			return result;
 		}
 
 		public static DataTable ExecuteQuery(string sql, string ConStr, params SQLiteParameter[] parameters)
@@ -164,8 +155,7 @@ namespace 资源搜索
 			{
 				using (SQLiteCommand sqliteCommand = new SQLiteCommand(sql, sqliteConnection))
 				{
-					bool flag = parameters.Length != 0;
-					if (flag)
+					if (parameters.Length != 0)
 					{
 						sqliteCommand.Parameters.AddRange(parameters);
 					}
@@ -190,8 +180,7 @@ namespace 资源搜索
 			SQLiteCommand sqliteCommand = new SQLiteCommand(sql, sqliteConnection);
 			try
 			{
-				bool flag = parameters.Length != 0;
-				if (flag)
+				if (parameters.Length != 0)
 				{
 					sqliteCommand.Parameters.AddRange(parameters);
 				}
@@ -206,20 +195,18 @@ namespace 资源搜索
 
 		public static DataTable GetSchema(string ConStr)
 		{
-			DataTable result;
 			using (SQLiteConnection sqliteConnection = new SQLiteConnection(ConStr))
 			{
 				try
 				{
 					sqliteConnection.Open();
-					result = sqliteConnection.GetSchema(StringTable.Get(290));
+					return sqliteConnection.GetSchema(StringTable.Get(290));
 				}
 				catch (Exception)
 				{
 					throw;
 				}
 			}
-			return result;
 		}
 
 		public static string DatabaseNews = "";
