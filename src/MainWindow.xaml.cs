@@ -35,7 +35,6 @@ namespace 资源搜索
 
         private bool coloring = false;
         private List<string> paths;
-        private List<string> itemsKeys = new List<string>();
         private string[] icons;
         private string[,] newItems = new string[0, 31];
         private string[,] sourcesItems;
@@ -413,15 +412,10 @@ namespace 资源搜索
 
         private void SortItems(int idx)
         {
-            itemsKeys.Clear();
-            for (int i = 0; i < newItems.GetLength(0); i++)
-            {
-                itemsKeys.Add($"{newItems[i, 1]}#{newItems[i, 4]}#{newItems[i, 5]}#{newItems[i, 6]}#{newItems[i, 7]}#{newItems[i, 3]}");
-            }
-            var values = from ss in itemsKeys.Select((val, i) => new { idx = i, val })
-                         orderby newItems[ss.idx, new[] { 1, 4, 5, 6, 7, 3 }[idx]] descending, ss.idx ascending
-                         select new { newidx = ss.idx, ss.val };
-            int[] dataIdx = values.Select(x => x.newidx).ToArray();
+            var values = from i in Enumerable.Range(0, newItems.GetLength(0))
+                         orderby newItems[i, new[] { 1, 4, 5, 6, 7, 3 }[idx]] descending, i ascending
+                         select i;
+            int[] dataIdx = values.ToArray();
             newItems = (string[,])SortRows(newItems, dataIdx);
             ShowSource(idx);
         }
